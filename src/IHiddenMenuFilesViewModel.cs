@@ -86,4 +86,11 @@ namespace DeepL.ViewModels.HiddenMenu
 
         string Color { get; set; }
     }
+
+    /// <summary>
+    /// The settings the app is running with, read-only.
+    /// </summary>
+    public interface IHiddenMenuEnvironmentFileOriginalViewModel : IHiddenMenuEnvironmentFileViewModel
+    {
+    }
 }

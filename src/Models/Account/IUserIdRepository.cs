@@ -1,0 +1,8 @@
+using System;
+
+namespace DeepL.Models.Account;
+
+public interface IUserIdRepository
+{
+    Guid Id { get; }
+}

@@ -1,0 +1,6 @@
+namespace DeepL.Models.App;
+
+public interface IHiddenMenuConfigurationHandling
+{
+    void ResetUserSettings();
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace DeepL.Models.Routing;
+
+public interface IRouter
+{
+    IEnumerable<string> AllFullPaths { get; }
+}

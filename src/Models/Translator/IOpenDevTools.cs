@@ -1,0 +1,6 @@
+namespace DeepL.Models.Translator;
+
+public interface IOpenDevTools
+{
+    void Open();
+}

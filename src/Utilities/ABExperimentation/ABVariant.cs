@@ -1,0 +1,7 @@
+namespace DeepL.Utilities.ABExperimentation;
+
+public enum ABVariant
+{
+    A,
+    B,
+}

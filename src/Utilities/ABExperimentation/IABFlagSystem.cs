@@ -1,0 +1,6 @@
+namespace DeepL.Utilities.ABExperimentation;
+
+public interface IABFlagSystem
+{
+    ReasonedVariantChoice ChooseReasonablyAVariantFor(string name);
+}

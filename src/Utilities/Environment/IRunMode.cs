@@ -1,0 +1,6 @@
+namespace DeepL.Utilities.Environment;
+
+public interface IRunMode
+{
+    bool IsDebug { get; }
+}

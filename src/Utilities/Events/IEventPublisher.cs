@@ -1,0 +1,6 @@
+namespace DeepL.Utilities.Events;
+
+public interface IEventPublisher
+{
+    void Publish<TEvent>(TEvent @event);
+}

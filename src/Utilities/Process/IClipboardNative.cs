@@ -1,0 +1,6 @@
+namespace DeepL.Utilities.Process;
+
+public interface IClipboardNative
+{
+    void Copy(string text);
+}

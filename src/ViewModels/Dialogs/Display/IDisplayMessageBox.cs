@@ -1,0 +1,6 @@
+namespace DeepL.ViewModels.Dialogs.Display;
+
+public interface IDisplayMessageBox
+{
+    void ShowDialog(string title, string text, MessageBoxButtonInfo buttons);
+}

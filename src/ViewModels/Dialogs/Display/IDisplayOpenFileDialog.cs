@@ -1,0 +1,9 @@
+namespace DeepL.ViewModels.Dialogs.Display;
+
+public interface IDisplayOpenFileDialog
+{
+    /// <summary>
+    /// The chosen path, or null when the user cancels.
+    /// </summary>
+    string Show(string title, string extension, string initialDirectory);
+}

@@ -1,0 +1,6 @@
+namespace DeepL.ViewModels.Dialogs.Display;
+
+public enum MessageBoxButtonInfo
+{
+    Ok,
+}

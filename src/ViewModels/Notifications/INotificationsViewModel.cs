@@ -1,0 +1,6 @@
+namespace DeepL.ViewModels.Notifications;
+
+public interface INotificationsViewModel
+{
+    void NotifyUser(Notification notification);
+}

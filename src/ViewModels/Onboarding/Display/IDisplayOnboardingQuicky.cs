@@ -1,0 +1,6 @@
+namespace DeepL.ViewModels.Onboarding.Display;
+
+public interface IDisplayOnboardingQuicky
+{
+    void Display();
+}

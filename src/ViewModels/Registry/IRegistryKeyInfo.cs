@@ -1,0 +1,6 @@
+namespace DeepL.ViewModels.Registry;
+
+public interface IRegistryKeyInfo
+{
+    string FullName { get; }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace DeepL.ViewModels.Registry;
+
+public interface IRegistryManager
+{
+    IEnumerable<IRegistryKeyInfo> All { get; }
+}
