@@ -78,6 +78,9 @@ internal sealed class MenuFixture : IDisposable
         return path;
     }
 
+    public void Configure(string? selected, params string[] paths) =>
+        File.WriteAllText(ConfigFile, JsonConvert.SerializeObject(new CustomEnvironmentConfiguration(selected, paths)));
+
     public void Dispose()
     {
         container?.Dispose();
