@@ -75,14 +75,18 @@ void Run(string line)
         var parameterTypes = method.GetParameters().Select(p => p.ParameterType);
         Print(method.Invoke(parent, parameterTypes.Select(type => Convert(parameter, type)).ToArray()));
     }
-    else if (Evaluate(path) is ICommand command)
-    {
-        var type = command.GetType();
-        command.Execute(type.IsGenericType && parameter != null ? Convert(parameter, type.GetGenericArguments()[0]) : null);
-    }
     else
     {
-        Print(Evaluate(path));
+        var value = Evaluate(path);
+        if (value is ICommand command)
+        {
+            var type = command.GetType();
+            command.Execute(type.IsGenericType && parameter != null ? Convert(parameter, type.GetGenericArguments()[0]) : null);
+        }
+        else
+        {
+            Print(value);
+        }
     }
 }
 
@@ -105,12 +109,14 @@ object Convert(string text, Type type)
 object Evaluate(string path)
 {
     object value = null;
-    foreach (var segment in path.Split('.'))
+    var segments = path.Split('.');
+    for (var i = 0; i < segments.Length; i++)
     {
-        var match = Regex.Match(segment, @"^(\w+)(?:\[(\d+)\])?$");
-        var name = match.Success ? match.Groups[1].Value : throw new ArgumentException($"'{segment}' is not a name.");
-        value = value == null
+        var match = Regex.Match(segments[i], @"^(\w+)(?:\[(\d+)\])?$");
+        var name = match.Success ? match.Groups[1].Value : throw new ArgumentException($"'{segments[i]}' is not a name.");
+        value = i == 0
             ? roots.TryGetValue(name, out var root) ? root : throw new ArgumentException($"Unknown root '{name}'.")
+            : value == null ? throw new ArgumentException($"'{segments[i - 1]}' is null.")
             : (value.GetType().GetProperty(name) ?? throw new ArgumentException($"'{name}' is not a property.")).GetValue(value);
         if (match.Groups[2].Success)
         {
