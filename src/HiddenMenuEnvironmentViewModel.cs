@@ -134,7 +134,7 @@ internal class HiddenMenuEnvironmentViewModel : ViewModelBase, IHiddenMenuEnviro
                     catch (Exception e)
                     {
                         Console.WriteLine(e);
-                        throw;
+                        InformUserAboutError("Adding config file failed!");
                     }
                 }
             }

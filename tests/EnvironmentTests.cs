@@ -16,7 +16,7 @@ namespace DeepL.ViewModels.Tests;
 public class EnvironmentTests
 {
     [Fact]
-    public void AddShowsTheFileAndSavesItsPath()
+    public void AddShowsTheFileAndSavesItsPathOrTellsItFailed()
     {
         using var fixture = new MenuFixture();
         var path = fixture.WriteSettings("dev.settings.json", "dev");
@@ -28,6 +28,11 @@ public class EnvironmentTests
         Assert.Equal(path, environments.DisplayedEnvironment.FilePath);
         Assert.Equal("dev", environments.DisplayedEnvironment.Server);
         Assert.Equal(new[] { path }, fixture.SavedConfiguration.EnvironmentPaths);
+
+        File.WriteAllText(path, "not json");
+        environments.Add.Execute(null);
+        fixture.Host<IEventPublisher>().Verify(p => p.Publish(new Notification("Adding config file failed!")));
+        Assert.Single(environments.Environments);
     }
 
     [Fact]
