@@ -173,12 +173,12 @@ namespace DeepL.ViewModels.HiddenMenu
                 .Subscribe(sessionId => this.CurrentSessionId = sessionId.ToString())
                 .DisposeLaterBy(compositeDisposable);
 
-            // The token is seeded the same way; an empty token is shown as "[n/a]" by ST.
-            this.currentSessionToken = ST(loginFacade.CurrentToken);
+            // The token is seeded the same way; an empty token is shown as "[n/a]" by TokenOrNotAvailable.
+            this.currentSessionToken = TokenOrNotAvailable(loginFacade.CurrentToken);
 
             loginFacade.ObserveToken
                 .ObserveOn(haveMainScheduler.MainScheduler)
-                .Subscribe(t => this.CurrentSessionToken = ST(t))
+                .Subscribe(t => this.CurrentSessionToken = TokenOrNotAvailable(t))
                 .DisposeLaterBy(compositeDisposable);
         }
 
@@ -460,6 +460,6 @@ namespace DeepL.ViewModels.HiddenMenu
         /// <summary>
         /// Null, empty and whitespace tokens all show as "[n/a]".
         /// </summary>
-        private static string ST(string token) => string.IsNullOrWhiteSpace(token) ? "[n/a]" : token;
+        private static string TokenOrNotAvailable(string token) => string.IsNullOrWhiteSpace(token) ? "[n/a]" : token;
     }
 }
