@@ -413,11 +413,11 @@ namespace DeepL.ViewModels.HiddenMenu
             try
             {
                 this.IsLoadingExperimentOverrides = true;
-                var exos = await LoadExperimentOverridesAsync();
+                var loadedOverrides = await LoadExperimentOverridesAsync();
                 // Runs after the await, on the caller's context, so the bound collection is
                 // replaced as a whole and not merged.
                 this.experimentOverrides.Clear();
-                this.experimentOverrides.AddRange(exos);
+                this.experimentOverrides.AddRange(loadedOverrides);
             }
             finally
             {
