@@ -18,7 +18,7 @@ internal class ABExperimentOverrideViewModel : ViewModelBase, IABExperimentOverr
         {
             ABVariant.A => ABExperimentOverride.A,
             ABVariant.B => ABExperimentOverride.B,
-            var _       => ABExperimentOverride.NotOverridden,
+            _           => ABExperimentOverride.NotOverridden,
         };
         set
         {
